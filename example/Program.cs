@@ -141,7 +141,7 @@ public static class Start
 				if (field != null)
 					screen.AppendLine(o.name + ": " + field.text);
 				if (image != null && image.enabled)
-					screen.AppendLine(o.name + ": " + (image.sprite == null ? "" : image.sprite.name) + Alpha(image.color));
+					screen.AppendLine(o.name + ":" + (image.sprite == null ? "" : " " + image.sprite.name) + Alpha(image.color));
 			}
 		return screen.ToString();
 	}

@@ -32,7 +32,7 @@ public class SplashGUI2 : MonoBehaviour
         splashTimer -= Time.deltaTime;
         textFadeTime -= Time.deltaTime;
 
-        if (splashTime < fadeActivateTime && !activated)
+        if (splashTimer < fadeActivateTime && !activated)
         {
             fader.Fade(false, fadeTime);
             // The flag makes the fade start only once.
