@@ -104,6 +104,9 @@ public static class Start
 			player.transform.position = Vector3.Lerp(from, to, engine.playerController.m_WalkSpeed * step * Time.timeScale / distance);
 			Engine.Frame(step);
 		}
+		// One frame more, in which the HUD shows what the touch did.
+		if (target != null)
+			Engine.Frame(step);
 	}
 
 	/// <summary>

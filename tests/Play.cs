@@ -35,4 +35,15 @@ static class Play
 		var line = screen.Split('\n').FirstOrDefault(l => l.StartsWith(name + ": "));
 		return line == null ? null : line.Substring(name.Length + 2);
 	}
+
+	/// <summary>
+	/// The quantity that the HUD shows for the named element.
+	/// </summary>
+	public static string Count(string screen, string element)
+	{
+		for (int row = 1; Line(screen, "Element " + row + " Name") != null; row++)
+			if (Line(screen, "Element " + row + " Name") == element)
+				return Line(screen, "Element " + row + " Quantity");
+		return null;
+	}
 }
