@@ -446,7 +446,7 @@ public class JobTests
 		Assert.Equal(6, 5f.AddToMaximum(4, 6));
 		Assert.Equal(1, 0.8f.AddWithinRange(0.5f, 0, 1));
 		Assert.Equal(0, 0.2f.AddWithinRange(-0.5f, 0, 1));
-		Assert.Equal(90, new Vector2(0, 1).ToAngle(), 3);
+		Assert.Equal(90, new Vector2 { y = 1 }.ToAngle(), 3);
 		Assert.Equal(-20, 350f.GetAngleDifference(10), 3);
 		Assert.Equal(-90, 270f.NormalizeAngle(), 3);
 		Assert.Equal(5, FloatExtensions.Pulse(1, 0, 10, 0), 3);
