@@ -143,6 +143,11 @@ public class WorldAvatar : MonoBehaviour {
 		// single type fills both.
 		list.Sort((i, j) => j.Value - i.Value);
 
+		// A world that stores nothing keeps its prefab's colours.
+		if (list.Count == 0) {
+			return;
+		}
+
 		var firstType = list[0].Key;
 		var secondType = list.Count > 1 ? list[1].Key : firstType;
 		var firstColor = ElementColors.GetColor(firstType);

@@ -224,6 +224,11 @@ public class JobTests
 		Assert.Equal((pickups / 20f).ToString("0.##", CultureInfo.InvariantCulture), Play.Line(screen, "Xp"));
 		Assert.Contains("[Chapter 1 Panel]", screen);
 		Assert.Equal("New World", Play.Line(screen, "World Name"));
+
+		engine.playerController.transform.position = new Vector3(0, 100, 0);
+		Play.Keys("Alpha1");
+		RunEnds(engine);
+		Assert.Equal(2, engine.worldCount);
 	}
 
 	[Fact]
