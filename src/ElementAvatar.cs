@@ -12,6 +12,7 @@ public class ElementAvatar : MonoBehaviour
     public int quantity;
     public GameObject root;
 	public Vector3 desiredPosition;
+	public Vector3? destination;
     public bool isConsumed;
 
     public int seed;
@@ -84,7 +85,7 @@ public class ElementAvatar : MonoBehaviour
             return;
         }
 
-        desiredPosition = GetDesiredPosition();
+        desiredPosition = destination ?? GetDesiredPosition();
 
         var delta = desiredPosition - root.transform.position;
         // The upward push grows with distance from the target: 10 units away adds 2 to the target
@@ -105,16 +106,18 @@ public class ElementAvatar : MonoBehaviour
 
     public void Consume(Vector3 destinationPosition)
     {
-        desiredPosition = destinationPosition; 
+        destination = destinationPosition;
 
-        // The game object is destroyed 3 seconds later; root's Update keeps easing it towards the
-        // destination until then.
-        Destroy(gameObject, 3.0f);
+        // Root is destroyed 3 seconds later; Update keeps easing it towards the destination until
+        // then.
+        Destroy(root, 3.0f);
     }
 
     public Vector3 GetDesiredPosition()
     {
-        // Exploratory trajectory-seeking position along a perlin noise vector field.
+        // Exploratory trajectory-seeking position along a perlin noise vector field. The shared
+        // generator is seeded for this element and then given back its own state.
+        var state = Random.state;
         Random.InitState(seed);
         var seedOffset = Random.Range(-500f, 500f);
 
@@ -128,6 +131,7 @@ public class ElementAvatar : MonoBehaviour
         var ooffset = Random.value;
         // Height stays between roughly 1 and 2 above the ground.
         var yperluz = 1f + Mathf.PerlinNoise(ooffset, timeOffset);
+        Random.state = state;
 
         return new Vector3(xperluz, yperluz, zperluz);
     }

@@ -153,13 +153,40 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// A xorshift generator whose whole state is a value that can be read and given back.
+	/// </summary>
 	public static class Random
 	{
-		static System.Random source = new System.Random();
+		public struct State
+		{
+			internal uint x, y, z, w;
+		}
+
+		public static State state = Seeded(Environment.TickCount);
 
 		public static void InitState(int seed)
 		{
-			source = new System.Random(seed);
+			state = Seeded(seed);
+		}
+
+		static State Seeded(int seed)
+		{
+			var s = new State { x = (uint)seed };
+			s.y = s.x * 1812433253 + 1;
+			s.z = s.y * 1812433253 + 1;
+			s.w = s.z * 1812433253 + 1;
+			return s;
+		}
+
+		static uint Next()
+		{
+			var t = state.x ^ (state.x << 11);
+			state.x = state.y;
+			state.y = state.z;
+			state.z = state.w;
+			state.w = state.w ^ (state.w >> 19) ^ t ^ (t >> 8);
+			return state.w;
 		}
 
 		/// <summary>
@@ -167,7 +194,7 @@ namespace UnityEngine
 		/// </summary>
 		public static int Range(int min, int max)
 		{
-			return min < max ? source.Next(min, max) : min;
+			return min < max ? unchecked(min + (int)(Next() % (uint)(max - min))) : min;
 		}
 
 		/// <summary>
@@ -178,6 +205,6 @@ namespace UnityEngine
 			return min + value * (max - min);
 		}
 
-		public static float value { get { return source.Next(16777217) / 16777216f; } }
+		public static float value { get { return Next() % 16777217 / 16777216f; } }
 	}
 }

@@ -151,6 +151,9 @@ public class JobTests
 		avatar.quantity = 8;
 		Play.Keys("wait 0.1");
 		Assert.Equal(2, avatar.root.transform.localScale.x, 3);
+		var draw = Random.value;
+		Play.Keys("wait 0.1");
+		Assert.NotEqual(draw, Random.value);
 	}
 
 	[Fact]
@@ -284,6 +287,12 @@ public class JobTests
 		Assert.False(avatar.isDecaying);
 		Assert.Equal(1, avatar.decayFactor);
 		Assert.InRange(engine.elementCounts[Elements.Lava], 0, 3);
+
+		engine.GenerateElement(Elements.Water, new Vector3(80, 1, 80), 1);
+		var water = engine.elementInstances[Elements.Water][0];
+		avatar.elementRates[Elements.Water] = -1;
+		Play.Keys("wait 2.5");
+		Assert.InRange((water.transform.position - avatar.transform.position).magnitude, 0, 2);
 	}
 
 	[Fact]
@@ -291,7 +300,7 @@ public class JobTests
 	{
 		var engine = Play.Playfield();
 		Assert.DoesNotContain("[World Panel]", Start.Screen());
-		Play.Keys("Alpha1", "walk Body", "walk Body", "walk Soul");
+		Play.Keys("Alpha1", "walk Spirit", "walk Body", "walk Body");
 		var avatar = RunEnds(engine);
 		Object.FindObjectOfType<WorldUI>().currentWorld = null;
 		Assert.DoesNotContain("[World Panel]", Play.Keys("wait 0.1"));
