@@ -101,6 +101,10 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	void SetLoadingProgressInternal(float percent) {
+		if (loadingStatusGui == null) {
+			return;
+		}
+
 		// percent is taken as 0..1 and scaled to the slider's 0..100 range.
 		loadingProgressSlider.value = percent * 100;
 
@@ -110,6 +114,10 @@ public class SceneManager : MonoBehaviour {
 	}	
 
 	void ClearLoadingProgressInternal() {
+		if (loadingStatusGui == null) {
+			return;
+		}
+
 		loadingStatusGui.SetActive(false);
 	}
 

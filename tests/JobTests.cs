@@ -87,6 +87,8 @@ public class JobTests
 		Assert.Null(Object.FindObjectOfType<SceneManager>());
 		SceneManager.LoadScene("Menu");
 		Assert.NotNull(Object.FindObjectOfType<SceneManager>());
+		SceneManager.SetLoadingProgress(0.4f);
+		SceneManager.ClearLoadingProgress();
 		Assert.StartsWith("== Menu", Play.Keys("wait 1.5"));
 
 		SceneManager.SetLoadingProgress(0.4f);
