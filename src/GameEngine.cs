@@ -280,8 +280,10 @@ public class GameEngine : MonoBehaviour
         if(newLevel > level)
         {
             level = newLevel;
-            // The new dais goes at slot level + 1, matching the raised limit of level + 2 worlds.
-            CreateWorldDais(level + 1);
+            // A dais for each level gained, up to slot level + 1, matching the raised limit of
+            // level + 2 worlds.
+            for (int daisSlot = worldDaisInstances.Count; daisSlot <= level + 1; daisSlot++)
+                CreateWorldDais(daisSlot);
             message = "You have reached level " + level + " and can create an additional world.";
             messageTimer = 10f;
         }
@@ -451,9 +453,8 @@ public class GameEngine : MonoBehaviour
             return 1;
         }
 
-        // Inverse of GetXpForLevel: 20 xp gives level 2, 21 xp gives level 3, since ceil(ln(1.05))
-        // = 1.
-        var level = Mathf.Max(Mathf.CeilToInt(Mathf.Log(xp / 20)) + 1, 1);
+        // Inverse of GetXpForLevel: 20 xp gives level 2, 54 xp still level 2 and 55 xp level 3.
+        var level = Mathf.Max(Mathf.FloorToInt(Mathf.Log(xp / 20)) + 2, 1);
         return level;
     }
 

@@ -69,7 +69,7 @@ public class SceneManager : MonoBehaviour {
 			} else {
 				if (loadingStatusGui != null) {
 					loadingStatusGui.SetActive(true);
-					loadingProgressSlider.value = Application.GetStreamProgressForLevel(nextScene);
+					loadingProgressSlider.value = Application.GetStreamProgressForLevel(nextScene) * 100;
 				}
 			}
 

@@ -38,8 +38,7 @@ public class SceneTransition : MonoBehaviour {
 			}
 			//Otherwise, if asked to run while the game is paused, apply realtime
 			else if (runWhenPaused && triggerTime > 0) {
-				// Adds the total time since the trigger, not the frame's delta.
-				position = position.AddWithinRange(speed * (Time.realtimeSinceStartup - triggerTime), 0f, 1f);
+				position = position.AddWithinRange(speed * Time.unscaledDeltaTime, 0f, 1f);
 			}
 
 			//Completed checks so that the texture isn't stuck forever

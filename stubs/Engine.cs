@@ -77,6 +77,7 @@ namespace UnityEngine
 		public static void Frame(float step)
 		{
 			Time.realtimeSinceStartup += step;
+			Time.unscaledDeltaTime = step;
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
@@ -230,6 +231,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
+		public static float unscaledDeltaTime;
 		public static float time;
 		public static float timeSinceLevelLoad;
 		public static float realtimeSinceStartup;
