@@ -71,7 +71,7 @@ public class AetherUI : MonoBehaviour
 
 		// During a run this shows the countdown; otherwise it shows the run length the next run
 		// would get.
-		var time = gameEngine.istArschGezogenWelt ? gameEngine.arschGezogentWeltTimer : gameEngine.arschGezogentWeltTime;
+		var time = gameEngine.isCollecting ? gameEngine.collectionTimer : gameEngine.collectionTime;
 		collectionTimeText.text = FormatTime(time);
         messageText.text = gameEngine.message;
 

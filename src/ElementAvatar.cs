@@ -32,7 +32,7 @@ public class ElementAvatar : MonoBehaviour
             return;
         }
 
-        if (gameEngine.istArschGezogenWelt)
+        if (gameEngine.isCollecting)
         {
             if (other.gameObject.layer == Layers.Player)
             {
@@ -42,9 +42,9 @@ public class ElementAvatar : MonoBehaviour
                 gameEngine.elementCounts[elementType] -= quantity;
 	            gameEngine.elementInstances[elementType].Remove(root);
 	            gameEngine.elementsChanged = true;
-	            gameEngine.countThisArschGezogenWelt ++;
+	            gameEngine.countThisCollection ++;
                 // Pitch rises by 1% per pickup in the current run, so 10 pickups play at 1.1.
-                PlayClipAtPoint(collectSound, root.transform.position, 1.0f + gameEngine.countThisArschGezogenWelt * 0.01f);
+                PlayClipAtPoint(collectSound, root.transform.position, 1.0f + gameEngine.countThisCollection * 0.01f);
 
 	            isConsumed = true;
 

@@ -98,9 +98,9 @@ public class GameEngine : MonoBehaviour
     /// True while a timed collection run is active; during it the player picks up elements on
     /// contact.
     /// </summary>
-    public bool istArschGezogenWelt = false;
-    public int countThisArschGezogenWelt = 0;
-    public float arschGezogentWeltTimer = 0;
+    public bool isCollecting = false;
+    public int countThisCollection = 0;
+    public float collectionTimer = 0;
     public int nextWorldSlot = 0;
 
     public float xp;
@@ -119,7 +119,7 @@ public class GameEngine : MonoBehaviour
     /// <summary>
     /// Recomputed every frame in Update from the Time element count.
     /// </summary>
-    public float arschGezogentWeltTime = 15;
+    public float collectionTime = 15;
     public int level = 1;
 
     public GameObject explosionPrefab;
@@ -189,26 +189,26 @@ public class GameEngine : MonoBehaviour
 	        message = string.Empty;
 	    }
 
-        if(istArschGezogenWelt)
+        if(isCollecting)
         {
-            arschGezogentWeltTimer -= Time.deltaTime;
+            collectionTimer -= Time.deltaTime;
             // A finished run turns what was collected into a new world.
-            if(arschGezogentWeltTimer <= 0)
+            if(collectionTimer <= 0)
             {
-                istArschGezogenWelt = false;
+                isCollecting = false;
                 CreateWorld();
             }
         }
 
-        if(Input.GetKeyDown(KeyCode.Alpha1) && !istArschGezogenWelt)
+        if(Input.GetKeyDown(KeyCode.Alpha1) && !isCollecting)
         {
             // World slots allowed are level + 2; destroyed worlds free a slot because worldCount
             // is decremented.
             if (worldCount < level + 2)
             {
-                istArschGezogenWelt = true;
-                countThisArschGezogenWelt = 0;
-                arschGezogentWeltTimer = arschGezogentWeltTime;
+                isCollecting = true;
+                countThisCollection = 0;
+                collectionTimer = collectionTime;
             }
             else
             {
@@ -218,7 +218,7 @@ public class GameEngine : MonoBehaviour
         }
 
         // Each Time element adds 0.15 s to the run, e.g. 100 Time gives 30 s.
-        arschGezogentWeltTime = 15 + elementCounts[Elements.Time] * 0.15f;
+        collectionTime = 15 + elementCounts[Elements.Time] * 0.15f;
         // Each Space element adds 0.05 to walk and run speed, e.g. 40 Space gives 7.
         playerController.m_WalkSpeed = playerController.m_RunSpeed = 5 + elementCounts[Elements.Space] * 0.05f;
     }
@@ -275,7 +275,7 @@ public class GameEngine : MonoBehaviour
         worldCount ++;
 
         // One xp per element collected in the run.
-        xp += countThisArschGezogenWelt;
+        xp += countThisCollection;
         var newLevel = GetLevel(xp);
         if(newLevel > level)
         {
@@ -287,7 +287,7 @@ public class GameEngine : MonoBehaviour
             message = "You have reached level " + level + " and can create an additional world.";
             messageTimer = 10f;
         }
-        countThisArschGezogenWelt = 0;
+        countThisCollection = 0;
 
         // A chapter is shown once, keyed on the number of world slots in use, including freed
         // ones.

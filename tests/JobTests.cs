@@ -19,7 +19,7 @@ public class JobTests
 	/// </summary>
 	static WorldAvatar RunEnds(GameEngine engine)
 	{
-		while (engine.istArschGezogenWelt)
+		while (engine.isCollecting)
 			Start.Command("wait 0.1");
 		return engine.worldInstances.Last(w => w != null).GetComponentInChildren<WorldAvatar>();
 	}
@@ -163,7 +163,7 @@ public class JobTests
 	{
 		var engine = Play.Playfield();
 		Assert.Equal(15, Seconds(Play.Line(Play.Keys("Alpha1"), "Run Time")), 2);
-		Assert.True(engine.istArschGezogenWelt);
+		Assert.True(engine.isCollecting);
 		Assert.Equal(14, Seconds(Play.Line(Play.Keys("wait 1"), "Run Time")), 1);
 	}
 
@@ -179,7 +179,7 @@ public class JobTests
 		Assert.Equal(50 - collected, engine.elementInstances[Elements.Spirit].Sum(e => e.GetComponent<ElementAvatar>().quantity));
 		var sound = Engine.objects.Last(o => o.name == "One Shot Audio - Collect").GetComponent<AudioSource>();
 		Assert.True(sound.isPlaying);
-		Assert.Equal(1 + engine.countThisArschGezogenWelt * 0.01f, sound.pitch, 4);
+		Assert.Equal(1 + engine.countThisCollection * 0.01f, sound.pitch, 4);
 		Play.Keys("wait 0.3");
 		Assert.DoesNotContain(sound.gameObject, Engine.objects);
 	}
@@ -210,9 +210,9 @@ public class JobTests
 		Play.Keys("Alpha1", "walk Spirit", "walk Spirit");
 		int[] collected = null;
 		int pickups = 0;
-		while (engine.istArschGezogenWelt) {
+		while (engine.isCollecting) {
 			collected = (int[])engine.collectedElements.Clone();
-			pickups = engine.countThisArschGezogenWelt;
+			pickups = engine.countThisCollection;
 			Engine.Frame(Start.step);
 		}
 		var avatar = engine.worldInstances[0].GetComponentInChildren<WorldAvatar>();
@@ -261,7 +261,7 @@ public class JobTests
 			Assert.Equal(engine.GetWorldPosition(slot), engine.worldInstances[slot].transform.position);
 		}
 		var screen = Play.Keys("Alpha1");
-		Assert.False(engine.istArschGezogenWelt);
+		Assert.False(engine.isCollecting);
 		Assert.Equal("Need an open dais to create a new world.", Play.Line(screen, "Message"));
 		Assert.NotNull(Play.Line(Play.Keys("wait 4.8"), "Message"));
 		Assert.Null(Play.Line(Play.Keys("wait 0.3"), "Message"));
