@@ -92,8 +92,7 @@ public class ElementAvatar : MonoBehaviour
         // height.
         var scaledDistance = delta.magnitude * 0.2f;
 
-        var yaxisForce = scaledDistance;
-        desiredPosition.y += yaxisForce;
+        desiredPosition.y += scaledDistance;
         
         // Soften the lerp.
         root.transform.position = Vector3.Lerp(root.transform.position, desiredPosition, Time.deltaTime * 3f);
@@ -125,15 +124,15 @@ public class ElementAvatar : MonoBehaviour
 
         // Perlin noise lies roughly in 0..1, so x and z stay within about -100..100, matching the
         // spawn area.
-        var xperluz = (Mathf.PerlinNoise(seedOffset, timeOffset) - 0.5f) * 200;
-        var zperluz = (Mathf.PerlinNoise(timeOffset, seedOffset) - 0.5f) * 200;
+        var x = (Mathf.PerlinNoise(seedOffset, timeOffset) - 0.5f) * 200;
+        var z = (Mathf.PerlinNoise(timeOffset, seedOffset) - 0.5f) * 200;
 
-        var ooffset = Random.value;
+        var heightOffset = Random.value;
         // Height stays between roughly 1 and 2 above the ground.
-        var yperluz = 1f + Mathf.PerlinNoise(ooffset, timeOffset);
+        var y = 1f + Mathf.PerlinNoise(heightOffset, timeOffset);
         Random.state = state;
 
-        return new Vector3(xperluz, yperluz, zperluz);
+        return new Vector3(x, y, z);
     }
 
     private void PlayClipAtPoint(AudioClip clip, Vector3 position, float pitch)
