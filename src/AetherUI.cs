@@ -97,8 +97,6 @@ public class AetherUI : MonoBehaviour
         var minutes = Mathf.FloorToInt(time / 60);
         var seconds = time % 60;
 
-        var result = string.Format("{0:0}:{1:00.00}", minutes, seconds);
-
-        return result;
+        return string.Format("{0:0}:{1:00.00}", minutes, seconds);
     }
 }

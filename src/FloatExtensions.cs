@@ -38,14 +38,13 @@ public static class FloatExtensions {
 
     static public float ToAngle(this Vector2 value)
     {
-        return (float) System.Math.Atan2(value.y, value.x) / Mathf.PI * 180;
+        return Mathf.Atan2(value.y, value.x) / Mathf.PI * 180;
     }
 
     static public float GetAngleDifference(this float value, float other)
     {
         // Result falls in -180..180, e.g. 350 against 10 gives -20.
-        float difference = ((((value.NormalizeAngle() - other.NormalizeAngle()).NormalizeAngle()) + 180) % 360) - 180;
-        return difference;
+        return (((value.NormalizeAngle() - other.NormalizeAngle()).NormalizeAngle() + 180) % 360) - 180;
     }
 
     static public float NormalizeAngle(this float value)
@@ -58,8 +57,7 @@ public static class FloatExtensions {
     /// </summary>
     static public float Pulse(float frequency, float min, float max, float t)
     {
-        var result = (Mathf.Sin(frequency * t * (Mathf.PI) * 2) + 1) * (0.5f) * (max - min) + min;
-        return result;
+        return (Mathf.Sin(frequency * t * Mathf.PI * 2) + 1) * 0.5f * (max - min) + min;
     }
 
 	public static float ClampAngle(float angle, float min, float max) {

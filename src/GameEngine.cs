@@ -387,11 +387,11 @@ public class GameEngine : MonoBehaviour
     public Vector3 GetWorldPosition(int worldSlot)
     {
         //These formulas distribute the worlds in a spiral out from the center.
-        float angle = 2.0f / ((float)Math.PI / 2.0f);
+        float angle = 2.0f / (Mathf.PI / 2.0f);
         var radius = 0f;
         for(int i = 0; i < worldSlot; i ++)
         {
-            radius = (float)Math.PI * 2.5f * angle;
+            radius = Mathf.PI * 2.5f * angle;
             angle += (10f / radius);
         }
 
@@ -402,11 +402,11 @@ public class GameEngine : MonoBehaviour
     public Vector3 GetWorldDaisPosition(int worldSlot)
     {
         //These formulas distribute the worlds in a spiral out from the center.
-        float angle = 2.0f / ((float)Math.PI / 2.0f);
+        float angle = 2.0f / (Mathf.PI / 2.0f);
         var radius = 0f;
         for (int i = 0; i < worldSlot; i++)
         {
-            radius = (float)Math.PI * 2.5f * angle;
+            radius = Mathf.PI * 2.5f * angle;
             angle += (10f / radius);
         }
 
@@ -454,8 +454,7 @@ public class GameEngine : MonoBehaviour
         }
 
         // Inverse of GetXpForLevel: 20 xp gives level 2, 54 xp still level 2 and 55 xp level 3.
-        var level = Mathf.Max(Mathf.FloorToInt(Mathf.Log(xp / 20)) + 2, 1);
-        return level;
+        return Mathf.Max(Mathf.FloorToInt(Mathf.Log(xp / 20)) + 2, 1);
     }
 
     public float GetXpForLevel(int level)
@@ -466,8 +465,7 @@ public class GameEngine : MonoBehaviour
         }
 
         // Level 2 needs 20 xp and each further level multiplies it by e, e.g. level 3 about 54.4.
-        var xp = Mathf.Exp(level - 2) * 20;
-        return xp;
+        return Mathf.Exp(level - 2) * 20;
     }
 
     /// <summary>

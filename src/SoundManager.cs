@@ -14,7 +14,7 @@ public class SoundManager {
 	private static void CreateAudioSourceAndPlay(string name, AudioClip sound, Vector3 location, float volume, float spatialBlend) {
 		GameObject obj = new GameObject(name);
 		obj.transform.position = location;
-		AudioSource audioSource = obj.AddComponent<AudioSource>() as AudioSource;
+		AudioSource audioSource = obj.AddComponent<AudioSource>();
 
 		audioSource.playOnAwake = true;
 		audioSource.volume = volume;

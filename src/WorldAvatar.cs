@@ -165,7 +165,7 @@ public class WorldAvatar : MonoBehaviour {
 			// Releases half of each store in batches of about a twentieth. 100 stored gives 50
 			// released, in 16 batches of 3 and one of 2.
 			var quantity = storedElements[i] / 2;
-			var amountPerRelease = quantity / (20) + 1;
+			var amountPerRelease = quantity / 20 + 1;
             
 			while (quantity > 0) {
 				var amountToGenerate = amountPerRelease <= quantity ? amountPerRelease : quantity;
