@@ -237,11 +237,11 @@ public class GameEngine : MonoBehaviour
     public void CreateWorldDais(int slot)
     {
         var position = GetWorldDaisPosition(slot);
-        var o = Instantiate(worldDaisPrefab, position, Quaternion.identity) as GameObject;
+        var dais = Instantiate(worldDaisPrefab, position, Quaternion.identity) as GameObject;
         if(worldDaisInstances.Count <= slot)
-            worldDaisInstances.Add(o);
+            worldDaisInstances.Add(dais);
         else
-            worldDaisInstances[slot] = o;
+            worldDaisInstances[slot] = dais;
     }
 
     public void CreateWorld()

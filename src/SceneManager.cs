@@ -28,10 +28,10 @@ public class SceneManager : MonoBehaviour {
 		}
 	}
 
-	public static void SetLoadingProgress(float percent) {
+	public static void SetLoadingProgress(float progress) {
 		var manager = EnsureManager();
 
-		manager.SetLoadingProgressInternal(percent);
+		manager.SetLoadingProgressInternal(progress);
 	}
 
 	public static void ClearLoadingProgress() {
@@ -100,13 +100,13 @@ public class SceneManager : MonoBehaviour {
 		}
 	}
 
-	void SetLoadingProgressInternal(float percent) {
+	void SetLoadingProgressInternal(float progress) {
 		if (loadingStatusGui == null) {
 			return;
 		}
 
-		// percent is taken as 0..1 and scaled to the slider's 0..100 range.
-		loadingProgressSlider.value = percent * 100;
+		// progress is taken as 0..1 and scaled to the slider's 0..100 range.
+		loadingProgressSlider.value = progress * 100;
 
 		if (!loadingStatusGui.activeSelf) {
 			loadingStatusGui.SetActive(true);

@@ -46,37 +46,37 @@ public class WorldUI : MonoBehaviour {
 			nameInput.text = currentWorld.name;
 
 			//Setup numbers.
-			var list = new List<KeyValuePair<int, float>>();
+			var products = new List<KeyValuePair<int, float>>();
 			// Zero rates are skipped. The list is sorted by absolute rate, so producers and
 			// consumers are ranked together.
 			for (int i = 0; i < currentWorld.elementRates.Length; i++) {
-				var v = currentWorld.elementRates[i];
-                if (v > Mathf.Epsilon || v < -Mathf.Epsilon)
-                    list.Add(new KeyValuePair<int, float>(i, v));
+				var rate = currentWorld.elementRates[i];
+                if (rate > Mathf.Epsilon || rate < -Mathf.Epsilon)
+                    products.Add(new KeyValuePair<int, float>(i, rate));
 			}
 
             //Super lazy way to cut this list.
-            list.Sort((i, j) => Mathf.Abs(j.Value) - Mathf.Abs(i.Value) > 0 ? 1 : -1);
+            products.Sort((i, j) => Mathf.Abs(j.Value) - Mathf.Abs(i.Value) > 0 ? 1 : -1);
 
-            var list2 = new List<KeyValuePair<int, int>>();
+            var contents = new List<KeyValuePair<int, int>>();
             for (int i = 0; i < currentWorld.storedElements.Length; i++)
             {
                 var quantity = currentWorld.storedElements[i];
 
                 if (quantity > 0)
-                    list2.Add(new KeyValuePair<int, int>(i, quantity));
+                    contents.Add(new KeyValuePair<int, int>(i, quantity));
             }
-            list2.Sort((i, j) => j.Value - i.Value);
+            contents.Sort((i, j) => j.Value - i.Value);
 
 			// The product text, icon and progress arrays must be the same length, because
 			// elementTypes is sized from productProgress.
 			for (int i = 0; i < productNameText.Length; i++) {
-				if (i < list.Count) {
-                    elementTypes[i] = list[i].Key;
-					productNameText[i].text = gameEngine.GetElementName(list[i].Key);
+				if (i < products.Count) {
+                    elementTypes[i] = products[i].Key;
+					productNameText[i].text = gameEngine.GetElementName(products[i].Key);
 					// For example, 1234.5 shows as "1,234.500".
-					productQuantityText[i].text = list[i].Value.ToString("#,##0.000");
-                    productIcon[i].sprite = gameEngine.elementIcons[list[i].Key];
+					productQuantityText[i].text = products[i].Value.ToString("#,##0.000");
+                    productIcon[i].sprite = gameEngine.elementIcons[products[i].Key];
                     productIcon[i].enabled = true;
 				}
 				else {
@@ -90,11 +90,11 @@ public class WorldUI : MonoBehaviour {
 
             for (int i = 0; i < contentNameText.Length; i++)
             {
-                if (i < list2.Count)
+                if (i < contents.Count)
                 {
-                    contentNameText[i].text = gameEngine.GetElementName(list2[i].Key);
-                    contentQuantityText[i].text = list2[i].Value.ToString("#,##0");
-                    contentIcon[i].sprite = gameEngine.elementIcons[list2[i].Key];
+                    contentNameText[i].text = gameEngine.GetElementName(contents[i].Key);
+                    contentQuantityText[i].text = contents[i].Value.ToString("#,##0");
+                    contentIcon[i].sprite = gameEngine.elementIcons[contents[i].Key];
                     contentIcon[i].enabled = true;
                 }
                 else
